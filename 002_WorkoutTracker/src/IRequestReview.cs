@@ -1,0 +1,10 @@
+namespace WorkoutTracker
+{
+    public interface IRequestReview
+    {
+        /// <summary>
+        /// Shows the platform's store review prompt.
+        /// </summary>
+        void RequestReview();
+    }
+}

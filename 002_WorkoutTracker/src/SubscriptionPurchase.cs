@@ -1,0 +1,15 @@
+using System;
+
+namespace WorkoutTracker
+{
+    public class SubscriptionPurchase
+    {
+        public SubscriptionPurchase()
+        {
+        }
+
+        public DateTime PurchaseDateTime { get; set; }
+
+        public DateTime ExpirationDateTime { get; set; }
+    }
+}
