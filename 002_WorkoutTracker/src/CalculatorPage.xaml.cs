@@ -38,7 +38,7 @@ namespace WorkoutTracker
             var barbellWeight = 45.0m;
 
             // Each side carries half of what the bar does not; e.g. 320 gives (320 - 45) / 2 =
-            // 137.5, so two 45s, one 35 and one 2.5.
+            // 137.5, so three 45s and one 2.5.
             var weightOnBar = (targetWeight - barbellWeight) / 2.0m;
 
             var weightCompleted = 0m;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using WorkoutTracker.View;
 namespace WorkoutTracker
 {
-	[XamlFilePath("View/MainPage.xaml")]
 	public partial class MainPage : ContentPage
 	{
 		public MainPage()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using WorkoutTracker.Helpers;
 using WorkoutTracker.Model;
+using WorkoutTracker.View;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.Xaml;

@@ -74,7 +74,7 @@ namespace WorkoutTracker.Model
         public static async Task<string> GetSerializedExercisesForExportAsync()
         {
             await _exercisesDataSource.GetExercisesDataAsync();
-            var exercisesToSerialize = new List<Exercise>(_exercisesDataSource.Exercises);
+            var exercisesToSerialize = JsonConvert.DeserializeObject<List<Exercise>>(JsonConvert.SerializeObject(_exercisesDataSource.Exercises));
 
             // The export carries weights and notes; media locations are emptied.
             foreach (var exercise in exercisesToSerialize)

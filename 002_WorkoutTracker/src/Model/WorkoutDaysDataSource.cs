@@ -13,11 +13,11 @@ namespace WorkoutTracker.Model
     /// Workout days come from the embedded resource, with only completion state overlaid from a
     /// file of the same name in local app data.
     /// </summary>
-    public sealed class BackupsDataSource
+    public sealed class WorkoutDaysDataSource
     {
         private ObservableCollection<WorkoutDay> _workoutDays;
 
-        public BackupsDataSource()
+        public WorkoutDaysDataSource()
         {
             _workoutDays = new ObservableCollection<WorkoutDay>();
         }

@@ -1,0 +1,1 @@
+MailFunction.MemberList.Create(args.Length > 0 ? args[0] : "http://localhost:7071").Run();
