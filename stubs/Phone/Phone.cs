@@ -261,12 +261,12 @@ namespace Phone
             }
         }
 
-        static Dictionary<Element, string> names = new Dictionary<Element, string>();
+        readonly Dictionary<Element, string> names = new Dictionary<Element, string>();
 
-        static bool Named(Element element, string text) =>
+        bool Named(Element element, string text) =>
             (names.TryGetValue(element, out var name) && name == text) || (element as Label)?.Text == text || (element as Button)?.Text == text;
 
-        static void LearnNames(Page page)
+        void LearnNames(Page page)
         {
             foreach (var field in page.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
                 if (field.GetValue(page) is Element element)
@@ -337,7 +337,7 @@ namespace Phone
             return screen.ToString();
         }
 
-        static void Render(Page page, StringBuilder screen)
+        void Render(Page page, StringBuilder screen)
         {
             foreach (var element in Elements(new[] { page }))
             {
