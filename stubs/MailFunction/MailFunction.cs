@@ -25,8 +25,6 @@ namespace MailFunction
             app.Urls.Add(url);
             app.MapPost("/api/Mail", (MailRequest request) =>
             {
-                if (string.IsNullOrWhiteSpace(request.Email))
-                    return Results.BadRequest();
                 if (!string.IsNullOrWhiteSpace(request.FirstName) && !string.IsNullOrWhiteSpace(request.LastName))
                     members.TryAdd(request.Email, new Member(request.Email, request.FirstName, request.LastName, DateTime.UtcNow.ToString("o"), false));
                 return Results.Ok(new MailResponse(members.TryGetValue(request.Email, out var member), member));

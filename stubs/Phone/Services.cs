@@ -25,13 +25,13 @@ namespace Phone
 
         public Task<CrossPlatformPurchase[]> GetPrices(params string[] ids) =>
             Task.FromResult(ids.Where(PriceList.ContainsKey)
-                .Select(id => new CrossPlatformPurchase { Id = id, Title = PriceList[id].Title, Price = PriceList[id].Price, CurrencyCode = "USD" })
+                .Select(id => new CrossPlatformPurchase { Id = id, Title = PriceList[id].Title, Price = PriceList[id].Price })
                 .ToArray());
 
         public Task<Receipt> Buy(CrossPlatformPurchase purchase) => Task.FromResult<Receipt>(null);
 
         public Task<bool> IsMemberCurrentIAP() =>
-            Task.FromResult(Subscription != null && Subscription.PurchaseDateTime <= DateTime.Now && DateTime.Now < Subscription.ExpirationDateTime);
+            Task.FromResult(Subscription != null && DateTime.Now < Subscription.ExpirationDateTime);
 
         /// <summary>
         /// One day a day from the purchase date on, while the subscription is current.

@@ -20,9 +20,6 @@ namespace Plugin.InAppBilling.Abstractions
 
     public class InAppBillingPurchaseException : Exception
     {
-        public InAppBillingPurchaseException(string message) : base(message)
-        {
-        }
     }
 }
 
@@ -37,25 +34,11 @@ namespace Plugin.InAppBilling
     {
         public List<InAppBillingPurchase> Purchases { get; } = new List<InAppBillingPurchase>();
 
-        bool connected;
+        public Task<bool> ConnectAsync(ItemType itemType) => Task.FromResult(true);
 
-        public Task<bool> ConnectAsync(ItemType itemType)
-        {
-            connected = true;
-            return Task.FromResult(true);
-        }
+        public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType) =>
+            Task.FromResult<IEnumerable<InAppBillingPurchase>>(Purchases.ToArray());
 
-        public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType)
-        {
-            if (!connected)
-                throw new InAppBillingPurchaseException("Not connected to the store.");
-            return Task.FromResult<IEnumerable<InAppBillingPurchase>>(Purchases.ToArray());
-        }
-
-        public Task DisconnectAsync()
-        {
-            connected = false;
-            return Task.CompletedTask;
-        }
+        public Task DisconnectAsync() => Task.CompletedTask;
     }
 }
