@@ -1,5 +1,7 @@
 // Stand-in for Xam.Plugins.Settings, which no registry serves: CrossSettings.Current keeps the
-// values in a JSON file in LocalApplicationData, so they survive a restart of the app.
+// values in a JSON file in LocalApplicationData's Preferences subfolder, so they survive a restart
+// of the app, and, as the platform's preferences on a phone, "Reset All Settings" (which deletes
+// the files at the top of that folder) leaves them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +28,7 @@ namespace Plugin.Settings
     {
         readonly object locker = new object();
 
-        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Settings.json");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Preferences", "Settings.json");
 
         Dictionary<string, object> Load() => File.Exists(FilePath)
             ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))

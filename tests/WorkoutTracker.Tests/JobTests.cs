@@ -213,7 +213,11 @@ namespace WorkoutTracker.Tests
 
             Assert.Contains("ALERT Reset ALL: ALL settings reset.", phone.Run("answer OK", "tap Reset All Settings", "answer Reset ALL"));
             Assert.Contains("HeavyWeightPicker: 225", phone.Run("answer OK", "menu", "tap Exercises", "tap Deadlift"));
-            var screen = phone.Run("menu", "tap Settings", "tap Manage Backups");
+            var screen = phone.Run("menu", "tap Workouts");
+            Assert.Contains("- Day 1 - Lower Body\n", screen);
+            Assert.Contains("- Day 3 - Conditioning\n", screen);
+            Assert.Contains("- Day 4 - Pull (disabled)", screen);
+            screen = phone.Run("menu", "tap Settings", "tap Manage Backups");
             Assert.Contains("=== BackupsPage", screen);
             Assert.Contains("- Day 6 - Mobility", screen);
             Assert.Contains("[COMPLETE]", phone.Run("tap Day 1 - Lower Body"));
