@@ -37,6 +37,7 @@ namespace WorkoutTracker
 
         DateTime _TimerStopTime = DateTime.Now;
         bool _TimerShouldStop;
+        int _TimerCount;
 
         private static readonly Lazy<RestPage> lazy = new Lazy<RestPage>(() => { return new RestPage(); });
 
@@ -81,8 +82,10 @@ namespace WorkoutTracker
             // Cross-platform local notification
             DependencyService.Get<ILocalNotification>().Notify("EVOLUTION 3:59", "TIME TO LIFT", _SecondsRest);
             
-            // Setup periodic callback for countdown timer
-            Device.StartTimer(new TimeSpan(0, 0, 1), TimerElapsed);
+            // Setup periodic callback for countdown timer; a timer of an earlier Start stops at
+            // its next tick.
+            var timer = ++_TimerCount;
+            Device.StartTimer(new TimeSpan(0, 0, 1), () => timer == _TimerCount && TimerElapsed());
 
             StartImage.IsVisible = false;
             ResetImage.IsVisible = true;

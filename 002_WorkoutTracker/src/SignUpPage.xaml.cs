@@ -93,6 +93,12 @@ namespace WorkoutTracker
                         }
                     }
                 }
+
+                if (response == null || !response.MemberExists)
+                {
+                    await DisplayAlert("Unable to sign up", "Please try again.", "OK");
+                    ContinueButton.IsEnabled = true;
+                }
             }
             catch (Exception ex)
             {

@@ -7,6 +7,7 @@ using Plugin.InAppBilling;
 using Plugin.InAppBilling.Abstractions;
 using WorkoutTracker.Helpers;
 using WorkoutTracker.Mail;
+using WorkoutTracker.Model;
 using Xamarin.Forms;
 using Xunit;
 
@@ -34,6 +35,14 @@ namespace WorkoutTracker.Tests
             Assert.Contains("=== PlanPage", phone.Run("answer OK", "type FirstNameEntry Ann", "type LastNameEntry Lee", "tap CONTINUE"));
             var response = await AppConstant.MailAzureFunctionUrl.PostJsonAsync(new MailRequest("ann@example.com")).ReceiveJson<MailResponse>();
             Assert.Equal("Lee", response.Member.LastName);
+
+            phone = Phones.Start();
+            using (var http = new HttpTest())
+            {
+                http.RespondWithJson(new MailResponse { MemberExists = false });
+                Assert.Contains("ALERT Unable to sign up", phone.SignUp("new@example.com"));
+            }
+            Assert.Contains("[CONTINUE]\n", phone.Run("answer OK"));
         }
 
         [Fact]
@@ -134,6 +143,12 @@ namespace WorkoutTracker.Tests
             screen = phone.Run("swipe Day 1 - Lower Body Reset");
             Assert.Contains("- Day 1 - Lower Body\n", screen);
             Assert.False(File.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Data.WorkoutDay.day-1.min.json")));
+
+            // A saved file that can't be read is left as it is.
+            var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppConstant.WorkoutDaysJsonFileName);
+            File.WriteAllText(file, "[{");
+            phone.Run("menu", "tap Exercises", "menu", "tap Workouts");
+            Assert.Equal("[{", File.ReadAllText(file));
         }
 
         [Fact]
@@ -149,6 +164,7 @@ namespace WorkoutTracker.Tests
             Assert.Contains("CountdownLabel: 1:00", phone.Run("tap OK", "tap REST"));
             Assert.Contains("(notification set for 60 s)", phone.Run("tap StartImage"));
             Assert.Matches(@"CountdownLabel: :5\d", phone.Run("wait 2"));
+            Assert.Contains("CountdownLabel: 1:00", phone.Run("tap ResetImage", "tap StartImage", "tap ResetImage", "wait 2"));
 
             Assert.Contains("=== WorkoutDayCompletePage", phone.Run("tap NextImage", "tap COMPLETE"));
             Assert.Contains($"- {Today} | Day 1 - Lower Body", phone.Run("tap CongratulationsImage"));
@@ -171,6 +187,13 @@ namespace WorkoutTracker.Tests
             var screen = phone.Run("menu", "tap Exercises", "tap Deadlift");
             Assert.Contains("HeavyWeightPicker: 250", screen);
             Assert.Contains("NotesEditor: Belt on", screen);
+
+            // A saved file that can't be read is left as it is.
+            var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Data.ExercisesData.min.json");
+            File.WriteAllText(file, "[{");
+            ExercisesDataSource.ResetExercisesAsync();
+            phone.Run("menu", "tap Workouts", "menu", "tap Exercises");
+            Assert.Equal("[{", File.ReadAllText(file));
         }
 
         [Fact]
@@ -210,6 +233,8 @@ namespace WorkoutTracker.Tests
             DependencyService.Get<IClipboardService>().CopyToClipboard("not exercise settings");
             phone.Run("menu", "tap Settings", "tap Paste Exercise Settings");
             Assert.Contains("ALERT Paste: Exercise settings FAILED to paste.", phone.Run("answer Paste"));
+            DependencyService.Get<IClipboardService>().CopyToClipboard(string.Empty);
+            Assert.Contains("ALERT Paste: Exercise settings FAILED to paste.", phone.Run("answer OK", "tap Paste Exercise Settings", "answer Paste"));
 
             Assert.Contains("ALERT Reset ALL: ALL settings reset.", phone.Run("answer OK", "tap Reset All Settings", "answer Reset ALL"));
             Assert.Contains("HeavyWeightPicker: 225", phone.Run("answer OK", "menu", "tap Exercises", "tap Deadlift"));

@@ -22,9 +22,8 @@ namespace WorkoutTracker.Model
         private ObservableCollection<Exercise> _exercises = new ObservableCollection<Exercise>();
 
         /// <summary>
-        /// Relies on the exercises being sorted by Title so equal initials are adjacent, e.g. Curl,
-        /// Deadlift, Dip gives C[Curl] and D[Deadlift, Dip]. An empty Title throws
-        /// IndexOutOfRangeException.
+        /// The groups come in the order of each initial's first exercise, e.g. Curl, Deadlift, Dip
+        /// gives C[Curl] and D[Deadlift, Dip]. An empty Title throws IndexOutOfRangeException.
         /// </summary>
         public static async Task<ObservableCollection<ExerciseGroup>> GetExerciseGroupsAsync()
         {
@@ -42,7 +41,7 @@ namespace WorkoutTracker.Model
                 // to the exerciseGroupings else just add the exercise to the exerciseGroup
                 if (exerciseGroupings.Contains(firstChar))
                 {
-                    exerciseGroup.Add(myExercise);
+                    myExerciseGroups.First((group) => group.Initial == firstChar).Add(myExercise);
                 }
                 else
                 {
@@ -87,13 +86,14 @@ namespace WorkoutTracker.Model
         }
 
         /// <summary>
-        /// Valid here means only that the text parses; the content is not checked.
+        /// Valid here means only that the text parses to a list; the content is not checked.
         /// </summary>
         private bool IsSerializedExercisesValid(string serializedExercises)
         {
             try
             {
-                JsonConvert.DeserializeObject<ObservableCollection<Exercise>>(serializedExercises);
+                if (JsonConvert.DeserializeObject<ObservableCollection<Exercise>>(serializedExercises) == null)
+                    return false;
             }
             catch(Exception ex)
             {
@@ -163,8 +163,7 @@ namespace WorkoutTracker.Model
             {
                 var exercisesAsList = JsonConvert.DeserializeObject<List<Exercise>>(resourceContent);
 
-                // Sorted by Title because GetExerciseGroupsAsync builds its groups from adjacent
-                // items.
+                // Sorted by Title, so the groups of GetExerciseGroupsAsync come in alphabetical order.
                 var clonedList = exercisesAsList.OrderBy(exrcse => exrcse.Title).ToList();
                 _exercises = new ObservableCollection<Exercise>(clonedList);
             }
@@ -198,6 +197,8 @@ namespace WorkoutTracker.Model
             catch(Exception ex)
             {
                 Crashes.TrackError(ex);
+                // A file that can't be read is kept, not overwritten with the defaults.
+                return;
             }
 
             // Writes the merged state back, creating the file on first run.

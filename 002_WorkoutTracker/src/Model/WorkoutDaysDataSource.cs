@@ -103,6 +103,8 @@ namespace WorkoutTracker.Model
             catch (Exception ex)
             {
                 Crashes.TrackError(ex);
+                // A file that can't be read is kept, not overwritten with the resource's state.
+                return;
             }            
 
             // Writes the merged list back even when no file existed.
