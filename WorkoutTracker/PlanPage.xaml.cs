@@ -96,9 +96,9 @@ namespace WorkoutTracker
                 var purchases = await purchaseService.GetPrices(productNames);
                 // A store result missing any of the three ids makes First throw, which lands in
                 // the catch below and shows the same alert.
-                this.monthlySubscriptionProduct = purchases.Where(iapp => iapp.Id == monthlySubscriptionProductName).First();
-                this.quarterlySubscriptionProduct = purchases.Where(iapp => iapp.Id == quarterlySubscriptionProductName).First();
-                this.yearlySubscriptionProduct = purchases.Where(iapp => iapp.Id == yearlySubscriptionProductName).First();
+                this.monthlySubscriptionProduct = purchases.Where(purchase => purchase.Id == monthlySubscriptionProductName).First();
+                this.quarterlySubscriptionProduct = purchases.Where(purchase => purchase.Id == quarterlySubscriptionProductName).First();
+                this.yearlySubscriptionProduct = purchases.Where(purchase => purchase.Id == yearlySubscriptionProductName).First();
                 if(monthlySubscriptionProduct != null && quarterlySubscriptionProduct != null && yearlySubscriptionProduct != null)
                 {
                     this.MonthlyButton.Text = "Join today > " + this.monthlySubscriptionProduct.Price + "/month";

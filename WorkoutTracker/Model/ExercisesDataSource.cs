@@ -164,7 +164,7 @@ namespace WorkoutTracker.Model
                 var exercisesAsList = JsonConvert.DeserializeObject<List<Exercise>>(resourceContent);
 
                 // Sorted by Title, so the groups of GetExerciseGroupsAsync come in alphabetical order.
-                var clonedList = exercisesAsList.OrderBy(exrcse => exrcse.Title).ToList();
+                var clonedList = exercisesAsList.OrderBy(exercise => exercise.Title).ToList();
                 _exercises = new ObservableCollection<Exercise>(clonedList);
             }
 
@@ -181,7 +181,7 @@ namespace WorkoutTracker.Model
                         {
                             // Only weights and notes come from the file; ids unknown to the
                             // resource are skipped.
-                            var _exercise = _exercises.FirstOrDefault((exer) => exer.UniqueId == fileExercise.UniqueId);
+                            var _exercise = _exercises.FirstOrDefault((exercise) => exercise.UniqueId == fileExercise.UniqueId);
                             if (_exercise == null)
                                 continue;
 

@@ -45,7 +45,7 @@ namespace WorkoutTracker.Model
                 await GetWorkoutDaysAsync();
 
             // First throws when no day has this id.
-            var workoutDay = _workoutDays.Where((wwd) => wwd.UniqueId == uniqueId).First();
+            var workoutDay = _workoutDays.Where((day) => day.UniqueId == uniqueId).First();
             workoutDay.IsCompleted = isCompleted;
             // The date is stamped whether the day is being marked completed or not completed.
             workoutDay.CompletedDate = DateTime.Now;
@@ -69,10 +69,10 @@ namespace WorkoutTracker.Model
 
             if (resourceContent != null)
             {
-                var exercises = JsonConvert.DeserializeObject<ObservableCollection<WorkoutDay>>(resourceContent);
+                var workoutDays = JsonConvert.DeserializeObject<ObservableCollection<WorkoutDay>>(resourceContent);
 
-                if (exercises != null)
-                    _workoutDays = exercises;
+                if (workoutDays != null)
+                    _workoutDays = workoutDays;
             }
 
             try
@@ -89,7 +89,7 @@ namespace WorkoutTracker.Model
                         // the resource.
                         foreach (var fileWorkoutDay in fileWorkoutDays)
                         {
-                            var _workoutDay = _workoutDays.FirstOrDefault((worday) => worday.UniqueId == fileWorkoutDay.UniqueId);
+                            var _workoutDay = _workoutDays.FirstOrDefault((day) => day.UniqueId == fileWorkoutDay.UniqueId);
                             if (_workoutDay == null)
                                 continue;
 

@@ -52,8 +52,8 @@ namespace WorkoutTracker.View
 
         async void itemListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            var selectedSummary = (WorkoutDay)e.Item;
-            await Navigation.PushAsync(new WorkoutDayPage(selectedSummary.UniqueId, selectedSummary.WorkoutType, selectedSummary.IsCompleted));
+            var selectedWorkoutDay = (WorkoutDay)e.Item;
+            await Navigation.PushAsync(new WorkoutDayPage(selectedWorkoutDay.UniqueId, selectedWorkoutDay.WorkoutType, selectedWorkoutDay.IsCompleted));
             
         }
     }
