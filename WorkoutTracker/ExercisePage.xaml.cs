@@ -91,22 +91,21 @@ namespace WorkoutTracker
 		{
 			Picker picker = (Picker)sender;
 			((Exercise)BindingContext).LightWeight = (double)picker.SelectedItem;
-			// Not awaited: the handler returns before saving ends.
-			ExercisesDataSource.UpdateExercisesAsync();
+			ExercisesDataSource.UpdateExercises();
 		}
 
 		void ModerateWeightPicker_Unfocused(System.Object sender, Xamarin.Forms.FocusEventArgs e)
 		{
 			Picker picker = (Picker)sender;
 			((Exercise)BindingContext).ModerateWeight = (double)picker.SelectedItem;
-			ExercisesDataSource.UpdateExercisesAsync();
+			ExercisesDataSource.UpdateExercises();
 		}
 
 		void HeavyWeightPicker_Unfocused(System.Object sender, Xamarin.Forms.FocusEventArgs e)
 		{
 			Picker picker = (Picker)sender;
 			((Exercise)BindingContext).HeavyWeight = (double)picker.SelectedItem;
-			ExercisesDataSource.UpdateExercisesAsync();
+			ExercisesDataSource.UpdateExercises();
 		}
 
 		async void CalculatorImage_Tapped(System.Object sender, System.EventArgs e)
@@ -118,7 +117,7 @@ namespace WorkoutTracker
 		{
 			Editor editor = (Editor)sender;
 			((Exercise)BindingContext).Notes = editor.Text;
-			ExercisesDataSource.UpdateExercisesAsync();
+			ExercisesDataSource.UpdateExercises();
 		}
 	}
 }

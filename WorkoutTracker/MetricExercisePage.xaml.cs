@@ -99,7 +99,7 @@ namespace WorkoutTracker
 			((Exercise)BindingContext).LightWeight = (double)picker.SelectedItem;
 
 			// The value is copied onto the exercise first, so this save includes it.
-			ExercisesDataSource.UpdateExercisesAsync ();
+			ExercisesDataSource.UpdateExercises ();
 		}
 
 		void ModerateWeightPicker_Unfocused(object sender, FocusEventArgs e)
@@ -108,7 +108,7 @@ namespace WorkoutTracker
 
 			((Exercise)BindingContext).ModerateWeight = (double)picker.SelectedItem;
 
-			ExercisesDataSource.UpdateExercisesAsync ();
+			ExercisesDataSource.UpdateExercises ();
 		}
 
 		void HeavyWeightPicker_Unfocused(object sender, FocusEventArgs e)
@@ -117,7 +117,7 @@ namespace WorkoutTracker
 
 			((Exercise)BindingContext).HeavyWeight = (double)picker.SelectedItem;
 
-			ExercisesDataSource.UpdateExercisesAsync ();
+			ExercisesDataSource.UpdateExercises ();
 		}
 
 		async void CalculatorImage_Tapped(object sender, EventArgs e)
@@ -131,7 +131,7 @@ namespace WorkoutTracker
 
 			((Exercise)BindingContext).Notes = notesEditor.Text;
 
-			ExercisesDataSource.UpdateExercisesAsync();
+			ExercisesDataSource.UpdateExercises();
 		}
 	}
 }

@@ -135,7 +135,7 @@ namespace WorkoutTracker
 
                     // Reset the exercises.
 
-                    ExercisesDataSource.ResetExercisesAsync();
+                    ExercisesDataSource.ResetExercises();
 
                     // Reset the workout days.
 
@@ -143,7 +143,7 @@ namespace WorkoutTracker
                     {
                         WorkoutDaysDataSource dataSource = new WorkoutDaysDataSource();
 
-                        dataSource.ResetWorkoutDaysAsync();
+                        dataSource.ResetWorkoutDays();
                     } // Reset the workout days.
 
                     await DisplayAlert("Reset ALL", "ALL settings reset.", "OK");

@@ -20,7 +20,7 @@ namespace WorkoutTracker
             // Reopening the day and clearing its recorded data both key on UniqueId.
             await dataSource.ChangeWorkoutDayIsCompletedAsync(swipedWorkoutDay.UniqueId, false);
             var workoutDataSource = new WorkoutDayDataSource();
-            workoutDataSource.FlushWorkoutDayDataAsync(swipedWorkoutDay.UniqueId);
+            workoutDataSource.FlushWorkoutDayData(swipedWorkoutDay.UniqueId);
             var detailPage = (NavigationPage)App.RootNavigator.Detail;
             // Same push-then-pop as the active cell: the stack ends unchanged and the list page
             // reappears.

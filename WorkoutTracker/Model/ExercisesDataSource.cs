@@ -130,7 +130,7 @@ namespace WorkoutTracker.Model
             if (_exercisesDataSource.OverwriteExercisesData(serializedExercises))
             {
                 // A successful import is written to the local file at once.
-                ExercisesDataSource.UpdateExercisesAsync();
+                ExercisesDataSource.UpdateExercises();
                 return true;
             }
 
@@ -227,12 +227,12 @@ namespace WorkoutTracker.Model
             }
         }
 
-        public static void UpdateExercisesAsync()
+        public static void UpdateExercises()
         {
             _exercisesDataSource.SaveExercisesData();
         }
 
-        private void DeleteExercisesDataAsync()
+        private void DeleteExercisesData()
         {
             try
             {
@@ -244,7 +244,7 @@ namespace WorkoutTracker.Model
             catch (Exception e) { throw e; }
         }
 
-        public static void ResetExercisesAsync()
+        public static void ResetExercises()
         {
             _exercisesDataSource.FlushExercises();
         }

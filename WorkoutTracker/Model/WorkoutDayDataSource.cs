@@ -45,12 +45,12 @@ namespace WorkoutTracker.Model
         /// <summary>
         /// Keeps the weights a completed day was done with.
         /// </summary>
-        public void SaveSetsAsync(string dayId, List<Set> sets)
+        public void SaveSets(string dayId, List<Set> sets)
         {
             File.WriteAllText(FilePath(dayId), JsonConvert.SerializeObject(sets));
         }
 
-        public void FlushWorkoutDayDataAsync(string dayId)
+        public void FlushWorkoutDayData(string dayId)
         {
             if (File.Exists(FilePath(dayId)))
                 File.Delete(FilePath(dayId));

@@ -161,7 +161,7 @@ namespace WorkoutTracker.Model
             return true;
         }
 
-        public void ResetWorkoutDaysAsync()
+        public void ResetWorkoutDays()
         {
             FlushWorkoutDays();
         }

@@ -53,7 +53,7 @@ namespace WorkoutTracker.View
 
         async void CompleteToolbarItem_Clicked(object sender, EventArgs e)
         {
-            new WorkoutDayDataSource().SaveSetsAsync(uniqueId, sets);
+            new WorkoutDayDataSource().SaveSets(uniqueId, sets);
             await new WorkoutDaysDataSource().ChangeWorkoutDayIsCompletedAsync(uniqueId, true);
             await Navigation.PushAsync(new WorkoutDayCompletePage());
         }

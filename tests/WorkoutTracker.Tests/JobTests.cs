@@ -191,7 +191,7 @@ namespace WorkoutTracker.Tests
             // A saved file that can't be read is left as it is.
             var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Data.ExercisesData.min.json");
             File.WriteAllText(file, "[{");
-            ExercisesDataSource.ResetExercisesAsync();
+            ExercisesDataSource.ResetExercises();
             phone.Run("menu", "tap Workouts", "menu", "tap Exercises");
             Assert.Equal("[{", File.ReadAllText(file));
         }

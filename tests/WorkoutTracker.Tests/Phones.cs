@@ -41,7 +41,7 @@ namespace WorkoutTracker.Tests
         /// </summary>
         public static Phone.Phone Restart()
         {
-            ExercisesDataSource.ResetExercisesAsync();
+            ExercisesDataSource.ResetExercises();
             var phone = new Phone.Phone();
             phone.Start();
             return phone;
