@@ -39,10 +39,10 @@ namespace WorkoutTracker
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
                 // Sign-up is requested only on iOS and Android; on any other platform a connected
                 // tap does nothing.
-                if (Device.RuntimePlatform == "iOS") {
+                if (Device.RuntimePlatform == Device.iOS) {
                     MessagingCenter.Send<Object>(this, App.EVENT_LAUNCH_SIGNUP_PAGE);
                 }
-                if (Device.RuntimePlatform == "Android") {
+                if (Device.RuntimePlatform == Device.Android) {
                     MessagingCenter.Send<Object>(this, App.EVENT_LAUNCH_SIGNUP_PAGE);
                 }
             } else {

@@ -112,12 +112,12 @@ namespace WorkoutTracker
         private void FAQ_Tapped(object sender, EventArgs e)
         {
             // On platforms other than iOS and Android, tapping FAQ does nothing.
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 _ = Launcher.OpenAsync(new Uri(AppConstant.FaqIphoneURL));
             }
 
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 _ = Launcher.OpenAsync(new Uri(AppConstant.FaqAndroidURL));
             }

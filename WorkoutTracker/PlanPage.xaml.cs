@@ -80,13 +80,13 @@ namespace WorkoutTracker
                 var yearlySubscriptionProductName = string.Empty;
                 // Only iOS and Android pick store ids. On any other platform the three names stay
                 // empty and the lookups below find no match.
-                if (Device.RuntimePlatform == "iOS")
+                if (Device.RuntimePlatform == Device.iOS)
                 {
                     monthlySubscriptionProductName = AppConstant.ItunesMonthlySubscriptionProductName;
                     quarterlySubscriptionProductName = AppConstant.ItunesQuarterlySubscriptionProductName;
                     yearlySubscriptionProductName = AppConstant.ItunesYearlySubscriptionProductName;
                 }
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                 {
                     monthlySubscriptionProductName = AppConstant.GooglePlayMonthlySubscriptionProductName;
                     quarterlySubscriptionProductName = AppConstant.GooglePlayQuarterlySubscriptionProductName;
@@ -182,14 +182,14 @@ namespace WorkoutTracker
             var isQuarterlyRestorationSuccessful = false;
             var isYearlyRestorationSuccessful = false;
             var iabHelper = new InAppBillingHelper();
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 // The checks run one after another, and each result is kept in its own flag.
                 isMonthlyRestorationSuccessful = await iabHelper.GetPurchasesAsync(AppConstant.ItunesMonthlySubscriptionProductName);
                 isQuarterlyRestorationSuccessful = await iabHelper.GetPurchasesAsync(AppConstant.ItunesQuarterlySubscriptionProductName);
                 isYearlyRestorationSuccessful = await iabHelper.GetPurchasesAsync(AppConstant.ItunesYearlySubscriptionProductName);
             }
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == Device.Android)
             {
                 isMonthlyRestorationSuccessful = await iabHelper.GetPurchasesAsync(AppConstant.GooglePlayMonthlySubscriptionProductName);
                 isQuarterlyRestorationSuccessful = await iabHelper.GetPurchasesAsync(AppConstant.GooglePlayQuarterlySubscriptionProductName);

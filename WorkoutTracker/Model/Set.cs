@@ -64,13 +64,13 @@ namespace WorkoutTracker.Model
                 // X     | X    | Air x 20 s 
                 // None  | X    | Air x 20 reps
 
-                if (this.WeightLevel == "None")
+                if (this.WeightLevel == SetWeightLevel.None)
                     return string.Empty;
 
                 if(!string.IsNullOrWhiteSpace(Duration))
                     return Duration;
 
-                if (WeightLevel == "Air")
+                if (WeightLevel == SetWeightLevel.Air)
                     return "Air x " + Reps + " reps";
 
                 if (Weight == 0)
