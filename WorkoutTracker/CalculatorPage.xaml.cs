@@ -70,7 +70,7 @@ namespace WorkoutTracker
                     answer.ThirtyFivePlatesCount = count;
                 else if (plate == 25m)
                     answer.TwentyFivePlatesCount = count;
-                else if (plate == 10)
+                else if (plate == 10m)
                     answer.TenPlatesCount = count;
                 else if (plate == 5m)
                     answer.FivePlatesCount = count;

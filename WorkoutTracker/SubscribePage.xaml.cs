@@ -63,9 +63,9 @@ namespace WorkoutTracker
 					// "$4.99/3 months".
 					switch (App.ChosenSubscriptionProductDurationMonthsCount)
 					{
-						case (1): duration = "1 month"; break;
-                        case (3): duration = "3 months"; break;
-                        case (12): duration = "12 months"; break;
+						case 1: duration = "1 month"; break;
+                        case 3: duration = "3 months"; break;
+                        case 12: duration = "12 months"; break;
 					}
 
 					Settings.SubscriptionTitle = App.ChosenSubscriptionProduct.Title;
@@ -230,10 +230,10 @@ namespace WorkoutTracker
 
 			switch (action)
 			{
-				case ("Terms of Service"):
+				case "Terms of Service":
 					await Launcher.OpenAsync(new Uri(AppConstant.TermsOfServiceURL));
 					break;
-				case ("Privacy Policy"):
+				case "Privacy Policy":
 					await Launcher.OpenAsync(new Uri(AppConstant.PrivacyPolicyURL));
 					break;
 			}
